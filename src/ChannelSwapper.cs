@@ -91,7 +91,10 @@ public class ChannelSwapper : MonoBehaviour {
 
     public void SetLevelActive(int level, bool active)
     {
-
+        // Every level stands under each era root, at the same child index.
+        past.GetChild(level).gameObject.SetActive(active);
+        present.GetChild(level).gameObject.SetActive(active);
+        future.GetChild(level).gameObject.SetActive(active);
     }
 
     /// <summary>

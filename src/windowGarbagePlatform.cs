@@ -9,7 +9,7 @@ public class windowGarbagePlatform : MonoBehaviour
     [SerializeField] private List<Sprite> garbageSprites; //different sprites the garbage can be
 
     private GameObject instantiatedGarbage; //trash we create
-    private bool day;
+    private dayNight timeOfDay;
     private killZone killScript; 
 
     //wait for random time and then make the garbage at a random spawn point with a random sprite
@@ -29,8 +29,7 @@ public class windowGarbagePlatform : MonoBehaviour
         //setup lists and references
         if (garbageSpawnPoints == null)
             garbageSpawnPoints = new List<Transform>();
-        // day is read once here, so later day/night changes are not seen.
-        day = FindObjectOfType<dayNight>().isDayTime;
+        timeOfDay = FindObjectOfType<dayNight>();
         // this is the first killZone found in the scene.
         killScript = FindObjectOfType<killZone>();
     }
@@ -38,7 +37,7 @@ public class windowGarbagePlatform : MonoBehaviour
     //wait if its daytime and make sure to destroy it if it falls past -30 on the heightmap
     void dropTrash()
     {
-        if (day)
+        if (timeOfDay.isDayTime)
         {
             // the kill zone is active only during day.
             killScript.enabled = true;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//found by the kill zone
+public class GameReset : MonoBehaviour
+{
+}
