@@ -96,7 +96,7 @@ public static class Program
         foreach (Component c in target.GetComponents<Component>())
         {
             Console.WriteLine("  " + c.GetType().Name);
-            for (Type type = c.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+            for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     Console.WriteLine("    " + field.Name + " = " + Text(field.GetValue(c)));
         }

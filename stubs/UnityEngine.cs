@@ -161,7 +161,6 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
@@ -510,7 +509,7 @@ namespace UnityEngine
         {
             bool trigger = c.a.isTrigger || c.b.isTrigger;
             Tell(c.a, c.b, c.normal, trigger, phase);
-            Tell(c.b, c.a, -c.normal, trigger, phase);
+            Tell(c.b, c.a, Vector2.zero - c.normal, trigger, phase); // no negative zero
         }
 
         static void Tell(Collider2D self, Collider2D other, Vector2 normal, bool trigger, string phase)
