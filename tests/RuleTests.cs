@@ -23,6 +23,7 @@ public class RuleTests : GameTest
             rewind[i] = time.TimeScale;
         }
         Assert.Equal(new[] { 1.5f, 2, 4, 4 }, fast);
+        Assert.Equal(3, time.RewindMultiplication);
         Assert.Equal(new[] { -1.5f, -2, -4, -4 }, rewind);
     }
 
