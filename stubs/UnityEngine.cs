@@ -447,12 +447,12 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += seconds;
             Input.NextFrame();
-            foreach (MonoBehaviour b in Behaviours(true).Where(b => !b.awoken))
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.awoken))
             {
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            foreach (MonoBehaviour b in Behaviours(false).Where(b => !b.started))
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 if (Send(b, "Start") is IEnumerator routine)
@@ -460,12 +460,12 @@ namespace UnityEngine
             }
             for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime - 1e-5; fixedTime -= Time.fixedDeltaTime)
             {
-                foreach (MonoBehaviour b in Behaviours(false))
+                foreach (MonoBehaviour b in Behaviours())
                     Send(b, "FixedUpdate");
                 foreach (Contact c in contacts.ToArray())
                     Step(c);
             }
-            foreach (MonoBehaviour b in Behaviours(false))
+            foreach (MonoBehaviour b in Behaviours())
                 Send(b, "Update");
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.Ready)
@@ -509,7 +509,8 @@ namespace UnityEngine
         {
             bool trigger = c.a.isTrigger || c.b.isTrigger;
             Tell(c.a, c.b, c.normal, trigger, phase);
-            Tell(c.b, c.a, Vector2.zero - c.normal, trigger, phase); // no negative zero
+            // reversed for the other side; 0 - 0 keeps a zero component positive
+            Tell(c.b, c.a, Vector2.zero - c.normal, trigger, phase);
         }
 
         static void Tell(Collider2D self, Collider2D other, Vector2 normal, bool trigger, string phase)
@@ -520,10 +521,10 @@ namespace UnityEngine
                 Send(b, (trigger ? "OnTrigger" : "OnCollision") + phase + "2D", argument);
         }
 
-        // the behaviours on active objects, enabled ones only unless all
-        static List<MonoBehaviour> Behaviours(bool all)
+        // the enabled behaviours on active objects
+        static List<MonoBehaviour> Behaviours()
         {
-            return Object.FindObjectsOfType<MonoBehaviour>().Where(b => all || b.enabled).ToList();
+            return Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToList();
         }
 
         // calls a message by name, private or public, as the engine does
