@@ -339,7 +339,6 @@ namespace UnityEngine
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public void SetInteger(string name, int value) { integers[name] = value; }
-        public int GetInteger(string name) { return integers.GetValueOrDefault(name); }
     }
 
     public class AudioClip : Object
