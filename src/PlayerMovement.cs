@@ -59,6 +59,9 @@ public class PlayerMovement : MonoBehaviour
 
         if(CurrentMode == Modes.Intense)
         {
+            // Intense never crawls, so it keeps the full-height box.
+            GetComponent<BoxCollider2D>().size = new Vector2(0.414f, 0.769f);
+            GetComponent<BoxCollider2D>().offset = new Vector2(0.008f, -0.0329f);
             // touching a WallJump surface refills the jump every frame, allowing chained wall
             // jumps.
             if (lastTag == "WallJump")
@@ -75,13 +78,13 @@ public class PlayerMovement : MonoBehaviour
             {
                 if (p.GetButton("Right"))
                 {
-                    // an impulse is added every rendered frame, so the push per second grows with
-                    // frame rate.
-                    rb.AddForce(new Vector2(movementSpeed, 0), ForceMode2D.Impulse);
+                    // each frame's impulse is scaled by its share of a physics step, so the push per
+                    // second doesn't depend on frame rate.
+                    rb.AddForce(new Vector2(movementSpeed, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed, 0), ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
             }
             // the last SetInteger in Update wins, so later checks override this state.
@@ -153,11 +156,11 @@ public class PlayerMovement : MonoBehaviour
                 if (p.GetButton("Right"))
                 {
                     // stealth speed is movementSpeed × 0.8 by default, 50 × 0.8 = 40.
-                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0), ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0), ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
                 anim.SetInteger("playerState", 1);
             }
@@ -206,11 +209,11 @@ public class PlayerMovement : MonoBehaviour
                 GetComponent<BoxCollider2D>().offset = new Vector2(0.008f, -0.227f);
                 if (p.GetButton("Right"))
                 {
-                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0), ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0), ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
                 }
                 anim.SetInteger("playerState", 6);
 
@@ -345,9 +348,9 @@ public class PlayerMovement : MonoBehaviour
     {
         lastNormal = collision.contacts[0].normal; //get normal
         lastTag = collision.contacts[0].collider.tag; //get tag of surface
-        // Atan2(x, y) is the normal's angle from straight up; at 0.942 rad (about 54°) or more, or
-        // on a WallJump surface, the player counts as airborne.
-        if(Mathf.Atan2(lastNormal.x, lastNormal.y) >= 0.9424779f || lastTag == "WallJump")
+        // Atan2(x, y) is the normal's angle from straight up; at 0.942 rad (about 54°) or more to
+        // either side, or on a WallJump surface, the player counts as airborne.
+        if(Mathf.Abs(Mathf.Atan2(lastNormal.x, lastNormal.y)) >= 0.9424779f || lastTag == "WallJump")
         {
             InAir = true;
             // in Stealth a steep or wall contact clears the normal, so a stealth jump there has no
@@ -408,6 +411,9 @@ public class PlayerMovement : MonoBehaviour
     //return to start
     public void Reset()
     {
+        // the editor sends Reset when the component is added; only play mode returns to start.
+        if (!Application.isPlaying)
+            return;
         this.transform.position = checkpointPosition;
         // clearing velocity stops momentum from carrying past the checkpoint.
         rb.velocity = Vector2.zero;

@@ -40,7 +40,7 @@ public class gravityPlatform : MonoBehaviour
                 // GravitySpeed 1 give 0.04 units per step. A negative TimeScale raises the
                 // platform instead, and 0 holds it still.
                 this.transform.position -= new Vector3(0, onMe.mass) * time.TimeScale * Time.fixedDeltaTime * GravitySpeed;
-                if (movementSound != null)
+                if (movementSound != null && !Camera.main.GetComponent<AudioSource>().isPlaying)
                 {
                     Camera.main.GetComponent<AudioSource>().clip = movementSound;
                     Camera.main.GetComponent<AudioSource>().Play();
@@ -53,10 +53,10 @@ public class gravityPlatform : MonoBehaviour
     void OnCollisionEnter2D(Collision2D collision)
     {
         //check the collison normal to see if it's hitting the top edge
-        if (Mathf.Atan2(collision.contacts[0].normal.x, collision.contacts[0].normal.y) >= 1.5707964f)
+        if (Mathf.Abs(Mathf.Atan2(collision.contacts[0].normal.x, collision.contacts[0].normal.y)) >= 1.5707964f)
         {
             // Atan2(x, y) measures the contact normal's angle from straight up; only angles of at
-            // least pi/2 take the body as the load.
+            // least pi/2 to either side take the body as the load.
             onMe = collision.collider.GetComponent<Rigidbody2D>();
             // cancels any pending return so the platform stays put under the new load.
             StopAllCoroutines();
@@ -66,9 +66,10 @@ public class gravityPlatform : MonoBehaviour
     //return to original position on collision exit
     void OnCollisionExit2D(Collision2D collision)
     {
+        // only the load leaving clears it and starts the return.
+        if (collision.collider.GetComponent<Rigidbody2D>() != onMe)
+            return;
         onMe = null;
-        // any body leaving clears the load and starts the return, even one that never counted as
-        // the load.
         StartCoroutine(ReturnToOriginalPosition());
     }
 
@@ -97,6 +98,9 @@ public class gravityPlatform : MonoBehaviour
     //resets the platform to its original position
     public void Reset()
     {
+        // the editor sends Reset when the component is added; only play mode returns to start.
+        if (!Application.isPlaying)
+            return;
         transform.position = originalPosition;
         canReturn = true;
         onMe = null;

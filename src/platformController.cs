@@ -51,10 +51,10 @@ public class platformController : MonoBehaviour
 
         while (i < 1)
         {
-            i += Time.deltaTime * rate;
-            // TimeScale scales the fraction, not the step, and Lerp clamps it: at scale 2 the end
-            // is reached halfway through the leg, at 0 or below the platform sits at start.
-            transform.position = Vector3.Lerp(start, end, i * cst.TimeScale);
+            // TimeScale scales the step: at scale 2 the leg takes half as long, at 0 the platform
+            // holds, and below 0 it moves back toward start, where Lerp clamps it.
+            i += Time.deltaTime * rate * cst.TimeScale;
+            transform.position = Vector3.Lerp(start, end, i);
             yield return null;
         }
     }

@@ -47,6 +47,9 @@ public class pulleyPlatforms : MonoBehaviour
     //when resetting just reset the positions
     public void Reset()
     {
+        // the editor sends Reset when the component is added; only play mode returns to start.
+        if (!Application.isPlaying)
+            return;
         firstPlatform.transform.position = originalFirst;
         secondPlatform.transform.position = originalSecond;
     }

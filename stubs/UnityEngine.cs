@@ -17,6 +17,10 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
 
+        // a destroyed object equals null, as in the engine
+        public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed); }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
         // takes effect at the end of the frame
         public static void Destroy(Object obj) { Engine.doomed.Add(obj); }
 
@@ -260,6 +264,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool quitRequested;
+        public static bool isPlaying { get { return true; } }
 
         public static void Quit() { quitRequested = true; }
     }

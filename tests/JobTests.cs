@@ -18,6 +18,11 @@ public class JobTests : GameTest
         dial.SetChannel(1);
         Assert.Equal("1", dial.counter.text);
         Assert.Equal(new[] { true, false, false }, ErasActive());
+        // near the top the dial rounds to 1 and wraps to the first channel
+        dial.SetChannel(0.4f);
+        dial.SetChannel(0.9f);
+        Assert.Equal("1", dial.counter.text);
+        Assert.Equal(new[] { true, false, false }, ErasActive());
     }
 
     [Fact]
@@ -186,7 +191,14 @@ public class JobTests : GameTest
         Run("touch Player Ground 0 1", "wait 0.02", "hold Jump", "wait 0.02", "release Jump", "part Player Ground");
         Assert.Equal(600, body.velocity.y);
         body.velocity = Vector2.zero;
-        Run("hold Right", "wait 0.02", "release Right", "wait 0.02", "hold Right", "wait 0.02", "release Right");
+        // a steep untagged wall on either side refills no jump
+        Run("touch Player Ground -1 0", "wait 0.02", "hold Jump", "wait 0.02", "release Jump", "part Player Ground");
+        Assert.Equal(Vector2.zero, body.velocity);
+        // two half frames push as far as one whole frame
+        Run("hold Right");
+        Engine.RunFrame(0.01f);
+        Engine.RunFrame(0.01f);
+        Run("release Right", "wait 0.02", "hold Right", "wait 0.02", "release Right");
         Assert.Equal(50 + 50 + 40 * 50, body.velocity.x);
         Assert.Equal("Dash", Get<AudioSource>("Player").clip.name);
         body.velocity = Vector2.zero;
@@ -222,6 +234,11 @@ public class JobTests : GameTest
         Assert.True(player.isHiding && bush.hidingHere);
         Run("hold Left", "wait 0.02", "release Left");
         Assert.False(player.isHiding || bush.hidingHere);
+        // leaving Stealth while crawling restores the full height
+        Run("hold Down", "wait 0.02");
+        player.SwitchMode();
+        Run("release Down", "wait 0.02");
+        Assert.Equal(0.769f, box.size.y);
     }
 
     [Fact]
@@ -245,10 +262,17 @@ public class JobTests : GameTest
         Run("touch Player GravityPlatform 0 1", "wait 1");
         // mass 2 at time scale 1.5 for the 49 fixed steps after the one that landed it
         Assert.Equal(-2 * 1.5 * 0.02 * 49, platform.position.y, 3);
+        // another body parting leaves the load in place
+        Run("touch Ground GravityPlatform 0 -1", "wait 0.02", "part Ground GravityPlatform");
+        float depth = platform.position.y;
+        Run("wait 0.02");
+        Assert.True(platform.position.y < depth);
         time.Play();
         Run("part Player GravityPlatform", "wait 3.2");
         Assert.Equal(new Vector2(10, 0), (Vector2)platform.position);
-        Run("touch Player GravityPlatform 0 1", "wait 0.5");
+        // a landing slightly off the vertical still loads it
+        Run("touch Player GravityPlatform 0.1 1", "wait 0.5");
+        Assert.Equal(-2 * 0.02 * 24, platform.position.y, 3);
         Get<gravityPlatform>("GravityPlatform").Reset();
         Assert.Equal(new Vector2(10, 0), (Vector2)platform.position);
     }
@@ -272,7 +296,14 @@ public class JobTests : GameTest
     public void PlatformsMoveAndGlitch()
     {
         Transform moving = Program.Find("MovingPlatform").transform;
-        Run("wait 1.98");
+        CustomTimeManager time = Get<CustomTimeManager>("GameManager");
+        Run("wait 1");
+        time.Pause();
+        Run("wait 0.5");
+        // paused halfway, it holds there
+        Assert.Equal(22, moving.position.x, 1);
+        time.Play();
+        Run("wait 0.98");
         Assert.Equal(24, moving.position.x, 2);
         Run("wait 2");
         Assert.Equal(20, moving.position.x, 0);
@@ -304,10 +335,15 @@ public class JobTests : GameTest
     {
         Run("wait 3.1");
         GameObject[] garbage = SceneManager.objects.Where(g => g.name == "garbage(Clone)").ToArray();
-        Assert.NotEmpty(garbage);
+        // one piece at a time, the next only after it falls past -30
+        Assert.Single(garbage);
         Assert.All(garbage, g => Assert.Contains(g.transform.position.x, new[] { 49f, 51f }));
         Assert.All(garbage, g => Assert.Contains(g.GetComponent<SpriteRenderer>().sprite.name, new[] { "Can", "Bag" }));
         Assert.True(Get<killZone>("KillZone").enabled);
+        garbage[0].transform.position = new Vector3(49, -31, 0);
+        Run("wait 3.1");
+        Assert.DoesNotContain(garbage[0], SceneManager.objects);
+        Assert.Single(SceneManager.objects, g => g.name == "garbage(Clone)");
         Get<BrightnessController>("BrightnessButton").Toggle();
         Run("wait 0.02");
         int count = SceneManager.objects.Count;
