@@ -42,6 +42,9 @@ public class PlayerMovement : MonoBehaviour
     //each frame check movement and update animations if needed
     private void Update()
     {
+        // held-direction impulses are scaled by the frame's share of a physics step, so the push per
+        // second doesn't depend on frame rate.
+        float frameShare = Time.deltaTime / Time.fixedDeltaTime;
         // touching ground refills jumps: one in Intense, none in Stealth, where jumping checks
         // grounding directly.
         if (!InAir)
@@ -156,11 +159,11 @@ public class PlayerMovement : MonoBehaviour
                 if (p.GetButton("Right"))
                 {
                     // stealth speed is movementSpeed × 0.8 by default, 50 × 0.8 = 40.
-                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * frameShare, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * frameShare, ForceMode2D.Impulse);
                 }
                 anim.SetInteger("playerState", 1);
             }
@@ -209,11 +212,11 @@ public class PlayerMovement : MonoBehaviour
                 GetComponent<BoxCollider2D>().offset = new Vector2(0.008f, -0.227f);
                 if (p.GetButton("Right"))
                 {
-                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(movementSpeed * stealthMovementMultiplier, 0) * frameShare, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed * stealthMovementMultiplier, 0) * frameShare, ForceMode2D.Impulse);
                 }
                 anim.SetInteger("playerState", 6);
 
