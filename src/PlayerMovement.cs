@@ -81,13 +81,11 @@ public class PlayerMovement : MonoBehaviour
             {
                 if (p.GetButton("Right"))
                 {
-                    // each frame's impulse is scaled by its share of a physics step, so the push per
-                    // second doesn't depend on frame rate.
-                    rb.AddForce(new Vector2(movementSpeed, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(movementSpeed, 0) * frameShare, ForceMode2D.Impulse);
                 }
                 if (p.GetButton("Left"))
                 {
-                    rb.AddForce(new Vector2(-movementSpeed, 0) * Time.deltaTime / Time.fixedDeltaTime, ForceMode2D.Impulse);
+                    rb.AddForce(new Vector2(-movementSpeed, 0) * frameShare, ForceMode2D.Impulse);
                 }
             }
             // the last SetInteger in Update wins, so later checks override this state.
