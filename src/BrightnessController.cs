@@ -21,8 +21,7 @@ public class BrightnessController : MonoBehaviour
 	{
 		currentState = !currentState;
 
-		SpriteState str = new SpriteState();
-		str = btn.spriteState;
+		SpriteState str = btn.spriteState;
 		Sprite temp = img.sprite;
 
 		// Swap the shown and pressed sprites so the next toggle swaps them back; spriteState is a
